@@ -186,6 +186,7 @@ namespace MELLERIX
         {
             CrossFirebasePushNotification.Current.OnNotificationReceived += OnPushNotificationReceived;
             CrossFirebasePushNotification.Current.OnTokenRefresh += OnTokenRefreshed;
+            CrossFirebasePushNotification.Current.OnNotificationDeleted += OnNotificationDeleted;
         }
 
         private void OnNotificationDeleted(object source, FirebasePushNotificationDataEventArgs e)
@@ -219,7 +220,6 @@ namespace MELLERIX
 
             CrossFirebasePushNotification.Current.OnNotificationReceived -= OnPushNotificationReceived;
             CrossFirebasePushNotification.Current.OnTokenRefresh -= OnTokenRefreshed;
-            // Detaching a handler that was never attached does nothing, so this line is harmless.
             CrossFirebasePushNotification.Current.OnNotificationDeleted -= OnNotificationDeleted;
         }
 
@@ -237,11 +237,11 @@ namespace MELLERIX
             // colour.
             return new Stage[5]
             {
-                new Stage(1, Color.FromHex("#2b9d0b"), "Nuisance street flooding", "Frontage road flooding", "Minor isolated impacts"),
-                new Stage(2, Color.FromHex("#e7b301"), "Localized flash flooding", "Impact isolated to certain areas (i.e. only Katy)"),
-                new Stage(3, Color.FromHex("#e17d02"), "Significant flash flooding", "100s of homes flooded", "Long-duration event"),
-                new Stage(4, Color.FromHex("#dd0605"), "Significant flooding", "1000s of homes flooded", "Partial city shutdown"),
-                new Stage(5, Color.FromHex("#73157a"), "Massive & severe event", "100,000s of homes flooded", "Multi-day city shutdown")
+                new Stage(1, Color.FromHex("#2b9d0b"), new[] { "Nuisance street flooding", "Frontage road flooding", "Minor isolated impacts" }),
+                new Stage(2, Color.FromHex("#e7b301"), new[] { "Localized flash flooding", "Impact isolated to certain areas (i.e. only Katy)" }),
+                new Stage(3, Color.FromHex("#e17d02"), new[] { "Significant flash flooding", "100s of homes flooded", "Long-duration event" }),
+                new Stage(4, Color.FromHex("#dd0605"), new[] { "Significant flooding", "1000s of homes flooded", "Partial city shutdown" }),
+                new Stage(5, Color.FromHex("#73157a"), new[] { "Massive & severe event", "100,000s of homes flooded", "Multi-day city shutdown" })
             };
         }
 

@@ -12,7 +12,7 @@ namespace MELLERIX.Controls
         {
             // TemplateBinding reads IsSelected from the control this template is applied to, so
             // the tab follows that control's selection.
-            SetBinding(IsSelectedProperty, new TemplateBinding(propertyName: "IsSelected"));
+            SetBinding(IsSelectedProperty, new TemplateBinding(path: "IsSelected"));
         }
 
         public bool IsSelected

@@ -8,7 +8,7 @@ namespace MELLERIX.Helpers
         /// Takes HTML and returns the src of the first img tag. For `&lt;img src="a.jpg"&gt;` it
         /// returns a.jpg.
         /// </summary>
-        public static string ExtractImageFromUrl(string url)
+        public static string ExtractImageFromUrl(this string url)
         {
             if (string.IsNullOrEmpty(url))
             {

@@ -20,7 +20,7 @@ namespace MELLERIX.Helpers
             if (Text == null)
                 return "";
 
-            var result = new ResourceManager(typeof(Localization.en_us)).GetString(Text, CultureInfo.CurrentCulture);
+            var result = Localization.en_us.ResourceManager.GetString(Text, CultureInfo.CurrentCulture);
             if (result == null)
                 return Text;
             return result;

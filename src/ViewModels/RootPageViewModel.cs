@@ -8,7 +8,6 @@ using Prism.Regions;
 using MELLERIX.Localization;
 using MELLERIX.Models;
 using MELLERIX.Services;
-using MELLERIX.Utility;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 
@@ -104,7 +103,7 @@ namespace MELLERIX.ViewModels
                         return;
                     }
 
-                    found = cache.FirstOrDefault(p => p.Title.StartsWith(title));
+                    found = t.Result?.FirstOrDefault(p => p.Title.StartsWith(title));
                     if (found is not null)
                     {
                         OpenPost(found);

@@ -76,7 +76,7 @@ namespace MELLERIX.ViewModels
 			}
 
 			var optionsString = "“{7,14}”";
-			var options = optionsString.Substring(0, optionsString.Length - 1).Trim('{', '[', ']', '}').Split(',');
+			var options = optionsString.Substring(1, optionsString.Length - 2).Trim('{', '[', ']', '}').Split(',');
 			var temp = new Dictionary<string, int>
 			{
 				{ en_us.Default, 0 },

@@ -27,8 +27,9 @@ namespace MELLERIX.Views
             if (_vm != null)
             {
                 // A single chip has nothing to filter between, so the row shows only with two or
-                // more categories. This is checked only when the binding context changes.
+                // more categories, checked again whenever a category is added.
                 CategoriesCarousel.IsVisible = _vm.Categories.Count() > 1;
+                _vm.Categories.CollectionChanged += (s, e) => CategoriesCarousel.IsVisible = _vm.Categories.Count() > 1;
             }
         }
 

@@ -8,11 +8,6 @@ namespace MELLERIX.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NwsFeedPage : ContentView
     {
-        public NwsFeedPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateFeedItemTemplate()
         {
             // The factory runs once per displayed item, so every resource lookup below is repeated

@@ -18,6 +18,12 @@ namespace MELLERIX.Views
         /// </summary>
         private static object StaticResource(string key) => Application.Current.Resources[key];
 
+        private NwsFeedPage @this;
+        private ScrollView MainScroll;
+        private StackLayout AlertsStack;
+        private Frame AlertsFrame;
+        private PancakeView MainContent;
+
         /// <summary>
         /// Builds the view tree in code; the alerts card starts hidden and shifted up 50, and its
         /// -10 bottom margin overlaps the feed card.
@@ -86,7 +92,7 @@ namespace MELLERIX.Views
                 Margin = new Thickness(0, 0, 0, 30)
             };
             alertList.SetBinding(BindableLayout.ItemsSourceProperty, "Alerts");
-            BindableLayout.SetItemTemplate(alertList, new DataTemplate(LoadAlertTemplate));
+            BindableLayout.SetItemTemplate(alertList, new DataTemplate(LoadDataTemplate));
             AlertsStack.Children.Add(alertList);
 
             AlertsFrame = new Frame
@@ -100,6 +106,8 @@ namespace MELLERIX.Views
                 TranslationY = -50,
                 Content = AlertsStack
             };
+            // Shown while the view model holds alerts and hidden again when they are cleared.
+            AlertsFrame.SetBinding(VisualElement.IsVisibleProperty, new Binding("Alerts.Count") { FallbackValue = false });
             contentStack.Children.Add(AlertsFrame);
 
             // Feed sections card
@@ -110,7 +118,7 @@ namespace MELLERIX.Views
                 Spacing = 16
             };
             sectionList.SetBinding(BindableLayout.ItemsSourceProperty, "Sections");
-            BindableLayout.SetItemTemplate(sectionList, new DataTemplate(LoadSectionTemplate));
+            BindableLayout.SetItemTemplate(sectionList, CreateFeedItemTemplate());
             sectionsStack.Children.Add(sectionList);
 
             var sourceLabel = new Label

@@ -1,0 +1,6 @@
+namespace MELLERIX.Models
+{
+    public class NotificationItem
+    {
+    }
+}
