@@ -193,6 +193,8 @@ namespace MELLERIX.Example
                     : null;
                 if (!string.IsNullOrWhiteSpace(text))
                     texts.Add(text);
+                if (element is ListView list)
+                    texts.AddRange(list.TemplatedItems.OfType<TextCell>().Select(cell => cell.Text));
             }
         }
 
