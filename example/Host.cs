@@ -74,7 +74,8 @@ namespace MELLERIX.Example
         public static string Screen() => $"--- {TopPage?.GetType().Name} ---{Environment.NewLine}{string.Join(Environment.NewLine, Texts())}";
 
         /// <summary>
-        /// Waits until the screen has not changed for a second, at most 30 seconds.
+        /// Waits until the screen has not changed for a second with no view model busy, at most
+        /// 30 seconds.
         /// </summary>
         public static void Settle()
         {
@@ -85,7 +86,7 @@ namespace MELLERIX.Example
                 Thread.Sleep(200);
                 string now;
                 try { now = Screen(); } catch (InvalidOperationException) { continue; }
-                stable = now == last ? stable + 1 : 0;
+                stable = now == last && !Busy() ? stable + 1 : 0;
                 last = now;
             }
         }
@@ -158,6 +159,24 @@ namespace MELLERIX.Example
                 }
             }
             throw new ArgumentException($"Nothing shown reads {text}");
+        }
+
+        private static bool Busy()
+        {
+            var page = Application.Current?.MainPage;
+            return page != null && All(page).Any(e => e.BindingContext is ViewModels.BaseViewModel vm && vm.IsBusy);
+        }
+
+        private static IEnumerable<Element> All(Element element)
+        {
+            yield return element;
+            if (element is NavigationPage navigation)
+                foreach (var page in navigation.Pages.ToList())
+                    foreach (var child in All(page))
+                        yield return child;
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+                foreach (var descendant in All(child))
+                    yield return descendant;
         }
 
         public static T Find<T>(Element root, Func<T, bool> match = null) where T : Element

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using MELLERIX.Example;
@@ -7,6 +8,7 @@ using Plugin.FirebasePushNotification;
 using Prism.Ioc;
 using WebStandIn;
 using Xamarin.Essentials;
+using Xamarin.Forms;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -59,6 +61,9 @@ namespace MELLERIX.Tests
             }
             return target;
         }
+
+        protected static IEnumerable<Element> All(Element element) =>
+            new[] { element }.Concat(((IElementController)element).LogicalChildren.ToList().SelectMany(All));
 
         protected static bool Shows(string text) => Host.Texts().Any(t => t.Contains(text));
     }

@@ -29,6 +29,8 @@ namespace MELLERIX.Tests
             Assert.True(Shows("Flood Watch for Tuesday as heavy rain returns"));
             Host.Run("tab:1");
             Assert.True(Shows("Hurricane season recap so far"));
+            Assert.Contains(Microsoft.AppCenter.Crashes.Crashes.SentErrors, e => e.Exception is ArgumentNullException);
+            Assert.False(((NwsFeedPageViewModel)All(Host.TopPage).OfType<Views.NwsFeedPage>().Single().BindingContext).IsBusy);
         }
 
         [Fact]
