@@ -167,7 +167,7 @@ namespace MELLERIX.Example
             return page != null && All(page).Any(e => e.BindingContext is ViewModels.BaseViewModel vm && vm.IsBusy);
         }
 
-        private static IEnumerable<Element> All(Element element)
+        public static IEnumerable<Element> All(Element element)
         {
             yield return element;
             if (element is NavigationPage navigation)

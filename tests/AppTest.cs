@@ -62,8 +62,7 @@ namespace MELLERIX.Tests
             return target;
         }
 
-        protected static IEnumerable<Element> All(Element element) =>
-            new[] { element }.Concat(((IElementController)element).LogicalChildren.ToList().SelectMany(All));
+        protected static IEnumerable<Element> All(Element element) => Host.All(element);
 
         protected static bool Shows(string text) => Host.Texts().Any(t => t.Contains(text));
     }
