@@ -15,8 +15,9 @@ namespace MELLERIX.Tests
         [Fact]
         public void HomeShowsTheCurrentCitysWeatherFloodStageAndTopPosts()
         {
+            var web = CopySample();
             Launched();
-            Host.Start();
+            Host.Start(web);
 
             var texts = Host.Texts();
             foreach (var text in new[] { "Houston", "82°F", "Partly Cloudy", "H 86° L 74°", "Humidity 74%", "Dew point 71°F", "Wind SSE 12 mph", "Heat Index 86°F", "Flood Stage 2", "Localized flash flooding" })
@@ -26,6 +27,11 @@ namespace MELLERIX.Tests
             Assert.Equal(7, home.CurrentWeather.Next7Days.Length);
             Assert.Equal(new[] { "Flood Watch for Tuesday as heavy rain returns", "Tropics: a quiet Gulf for now, one wave to watch", "First real cold front of the season arrives Wednesday" },
                 home.TopNews.Select(p => p.Title));
+
+            var observation = Path.Combine(web, "api.weather.gov", "stations", "KIAH", "observations", "latest");
+            File.WriteAllText(observation, File.ReadAllText(observation).Replace("Partly Cloudy", "Heavy Rain"));
+            Host.Run("refresh");
+            Assert.True(Shows("Heavy Rain"));
 
             Host.Run("tap:Tropics: a quiet Gulf");
             Assert.IsType<NewsDetailPage>(Host.TopPage);

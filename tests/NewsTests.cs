@@ -17,8 +17,9 @@ namespace MELLERIX.Tests
         [Fact]
         public void NewsListsPostsNewestFirstAndAChipFiltersThem()
         {
+            var web = CopySample();
             Launched();
-            Host.Start();
+            Host.Start(web);
             Host.Run("tab:1");
             var news = Host.Find<NewsPageView>(Host.TopPage);
             var vm = (NewsPageViewModel)news.BindingContext;
@@ -34,6 +35,11 @@ namespace MELLERIX.Tests
 
             Host.Find<RadioButton>(news, r => r.Content.ToString() == "All").IsChecked = true;
             Assert.Equal(5, vm.FilteredNews.Count);
+
+            var feed = System.IO.Path.Combine(web, "weather-news.example", "feed", "index");
+            System.IO.File.WriteAllText(feed, System.IO.File.ReadAllText(feed).Replace("Hurricane season recap so far", "Hurricane season ends"));
+            Host.Run("refresh");
+            Assert.True(Shows("Hurricane season ends"));
         }
 
         [Fact]

@@ -18,8 +18,9 @@ namespace MELLERIX.Tests
         [Fact]
         public void NwsShowsTheDiscussionInOrderWithItsTimestampAndTheActiveAlerts()
         {
+            var web = CopySample();
             Launched();
-            Host.Start();
+            Host.Start(web);
             Host.Run("tab:2");
             var texts = Host.Texts();
 
@@ -33,6 +34,11 @@ namespace MELLERIX.Tests
             expander.Header.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(expander.Header);
             Assert.True(expander.IsExpanded);
             Assert.Contains("Instructions", Host.Texts());
+
+            foreach (var product in Directory.GetFiles(Path.Combine(web, "api.weather.gov", "products")))
+                File.WriteAllText(product, File.ReadAllText(product).Replace("1012 PM CDT", "415 AM CDT"));
+            Host.Run("refresh");
+            Assert.Equal("415 AM CDT Mon Oct 14 2030", Host.Texts().Last());
 
             Host.Run("settings");
             Assert.IsType<SettingsPage>(Host.TopPage);
