@@ -34,7 +34,6 @@ namespace Plugin.FirebasePushNotification
         string[] SubscribedTopics { get; }
 
         void Subscribe(string topic);
-        void Subscribe(string[] topics);
         void Unsubscribe(string topic);
         void UnsubscribeAll();
         void RegisterForPushNotifications();
@@ -69,12 +68,6 @@ namespace Plugin.FirebasePushNotification
                     topics.Add(topic);
         }
 
-        public void Subscribe(string[] topics)
-        {
-            foreach (var topic in topics)
-                Subscribe(topic);
-        }
-
         public void Unsubscribe(string topic)
         {
             lock (topics)
@@ -93,14 +86,12 @@ namespace Plugin.FirebasePushNotification
                 RegisterCount++;
         }
 
-        // Host hooks: the service delivers a push, the user taps it, the user dismisses it, the token changes.
+        // Host hooks: the service delivers a push, the user taps it, the user dismisses it.
         public void Receive(IDictionary<string, object> data) => OnNotificationReceived?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
 
         public void Open(IDictionary<string, object> data) => OnNotificationOpened?.Invoke(this, new FirebasePushNotificationResponseEventArgs(data));
 
         public void Dismiss(IDictionary<string, object> data) => OnNotificationDeleted?.Invoke(this, new FirebasePushNotificationDataEventArgs(data));
-
-        public void RefreshToken(string token) => OnTokenRefresh?.Invoke(this, new FirebasePushNotificationTokenEventArgs(token));
     }
 
     public static class CrossFirebasePushNotification

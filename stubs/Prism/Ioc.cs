@@ -1,5 +1,5 @@
 // Stand-in for Prism.Core / Prism.DryIoc.Forms (not served here): the container registry and provider,
-// with a small reflection-based container (constructor injection, transient by default).
+// with a small reflection-based container (constructor injection; registrations are singletons, unregistered classes are built anew).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,7 +20,6 @@ namespace Prism.Ioc
 {
     public interface IContainerRegistry
     {
-        IContainerRegistry Register<TFrom, TTo>() where TTo : TFrom;
         IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
         IContainerRegistry RegisterInstance<T>(T instance);
         IContainerRegistry RegisterForNavigation<TView>() where TView : Page;
@@ -39,7 +38,6 @@ namespace Prism.Ioc
         private sealed class Registration
         {
             public Type Implementation;
-            public bool Singleton;
             public object Instance;
         }
 
@@ -52,14 +50,11 @@ namespace Prism.Ioc
 
         public Container(DryIoc.PrismApplication app) => _app = app;
 
-        public IContainerRegistry Register<TFrom, TTo>() where TTo : TFrom
+        public IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom
             => Add(typeof(TFrom), new Registration { Implementation = typeof(TTo) });
 
-        public IContainerRegistry RegisterSingleton<TFrom, TTo>() where TTo : TFrom
-            => Add(typeof(TFrom), new Registration { Implementation = typeof(TTo), Singleton = true });
-
         public IContainerRegistry RegisterInstance<T>(T instance)
-            => Add(typeof(T), new Registration { Implementation = instance.GetType(), Singleton = true, Instance = instance });
+            => Add(typeof(T), new Registration { Implementation = instance.GetType(), Instance = instance });
 
         public IContainerRegistry RegisterForNavigation<TView>() where TView : Page
         {
@@ -99,9 +94,6 @@ namespace Prism.Ioc
                     throw new InvalidOperationException($"Unable to resolve {type.FullName}: it is not registered.");
                 return Construct(type, page);
             }
-
-            if (!registration.Singleton)
-                return Construct(registration.Implementation, page);
 
             lock (registration)
                 return registration.Instance ??= Construct(registration.Implementation, null);

@@ -22,7 +22,6 @@ namespace Xamarin.Essentials
         private DevicePlatform(string name) => _name = name;
 
         public static DevicePlatform Android { get; } = new DevicePlatform("Android");
-        public static DevicePlatform iOS { get; } = new DevicePlatform("iOS");
 
         public override string ToString() => _name ?? string.Empty;
     }

@@ -17,15 +17,5 @@ namespace Xamarin.Essentials
                 return dir;
             }
         }
-
-        public static string CacheDirectory
-        {
-            get
-            {
-                var dir = Path.Combine(AppDataDirectory, "cache");
-                Directory.CreateDirectory(dir);
-                return dir;
-            }
-        }
     }
 }

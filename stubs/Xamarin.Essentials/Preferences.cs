@@ -26,22 +26,6 @@ namespace Xamarin.Essentials
                 return Load().ContainsKey(key);
         }
 
-        public static void Remove(string key)
-        {
-            lock (Gate)
-            {
-                var all = Load();
-                if (all.Remove(key))
-                    Save(all);
-            }
-        }
-
-        public static void Clear()
-        {
-            lock (Gate)
-                Save(new Dictionary<string, Entry>());
-        }
-
         public static string Get(string key, string defaultValue) => Read(key, defaultValue);
         public static bool Get(string key, bool defaultValue) => Read(key, defaultValue);
         public static int Get(string key, int defaultValue) => Read(key, defaultValue);
