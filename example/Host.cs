@@ -111,7 +111,7 @@ namespace MELLERIX.Example
                     break;
                 case "popup": Tap(Xamarin.CommunityToolkit.Headless.ShownPopup.Content, arg); break;
                 case "link": Find<WebView>(TopPage).SendNavigating(new WebNavigatingEventArgs(WebNavigationEvent.NewPage, null, arg)); break;
-                case "refresh": Find<RefreshView>(TopPage, r => r.IsVisible && IsShown(r)).Command.Execute(null); break;
+                case "refresh": Find<RefreshView>(TopPage).Command.Execute(null); break;
                 case "resume": App.SendResume(); break;
                 case "network": Connectivity.SetNetworkAccess((NetworkAccess)Enum.Parse(typeof(NetworkAccess), arg, true)); break;
                 case "push":
@@ -182,14 +182,6 @@ namespace MELLERIX.Example
         public static T Find<T>(Element root, Func<T, bool> match = null) where T : Element
         {
             return Shown(root).OfType<T>().First(e => match == null || match(e));
-        }
-
-        private static bool IsShown(VisualElement element)
-        {
-            for (Element e = element; e != null; e = e.Parent)
-                if (e is VisualElement v && !v.IsVisible)
-                    return false;
-            return true;
         }
 
         private static IEnumerable<Element> Shown(Element element)

@@ -198,6 +198,14 @@ namespace Prism.Navigation
             }
         }
 
+        // The page holding an element (null when it is in none).
+        internal static Page PageOf(Element element)
+        {
+            while (element != null && !(element is Page))
+                element = element.Parent;
+            return (Page)element;
+        }
+
         private (Page Page, object ViewModel) CreatePage(string name)
         {
             if (!_app.ContainerImpl.Pages.TryGetValue(name, out var registration))

@@ -31,11 +31,7 @@ namespace Prism.Navigation.Xaml
 
         public async void Execute(object parameter)
         {
-            Element element = _target;
-            while (element != null && !(element is Page))
-                element = element.Parent;
-
-            await Navigate(new PageNavigationService(PrismApplication.Instance, (Page)element));
+            await Navigate(new PageNavigationService(PrismApplication.Instance, PageNavigationService.PageOf(_target)));
         }
 
         private protected abstract Task<INavigationResult> Navigate(INavigationService navigationService);

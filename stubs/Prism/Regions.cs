@@ -51,12 +51,8 @@ namespace Prism.Regions
                 if (!_container.RegionViews.TryGetValue(viewName, out var registration))
                     throw new InvalidOperationException($"No view is registered for region navigation as '{viewName}'.");
 
-                Element host = region;
-                while (host != null && !(host is Page))
-                    host = host.Parent;
-
                 var view = (View)_container.Resolve(registration.View, null);
-                var viewModel = _container.Resolve(registration.ViewModel, (Page)host);
+                var viewModel = _container.Resolve(registration.ViewModel, PageNavigationService.PageOf(region));
                 view.BindingContext = viewModel;
                 region.Content = view;
                 (viewModel as IRegionAware)?.OnNavigatedTo(context);
