@@ -27,6 +27,10 @@ namespace MELLERIX.Tests
             Assert.Equal("A front arrives.", sections[1].Item3);
             Assert.Equal("VFR tonight.", sections[2].Item3);
             Assert.Equal("1012 PM CDT Mon Oct 14 2030", product.Timestamp);
+
+            var all = new AfdProduct { ProductText = Text }.GetSections();
+
+            Assert.Equal(new[] { "MARINE", "AVIATION", "SHORT TERM", "FIRE WEATHER", "LONG TERM" }, all.ConvertAll(s => s.Item1));
         }
     }
 }

@@ -74,9 +74,9 @@ namespace MELLERIX.Models
                 var title = lines[begin].Trim(new char[] { '.', ' ' });
                 var details = string.Empty;
 
-                // Without a filter, sections are stored in reverse, yet this index counts down
-                // from the last slot, so the final list keeps document order.
-                var index = sectionPositions.Count;
+                // Without a filter, each section takes the next slot, so the list keeps document
+                // order.
+                var index = sectionsListLength - sectionPositions.Count - 1;
 
                 // Unrequested sections are skipped; index becomes the position of the first
                 // matching prefix.

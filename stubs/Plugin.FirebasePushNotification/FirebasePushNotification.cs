@@ -63,6 +63,7 @@ namespace Plugin.FirebasePushNotification
 
         public void Subscribe(string topic)
         {
+            Console.WriteLine($"push: subscribe {topic}");
             lock (topics)
                 if (!topics.Contains(topic))
                     topics.Add(topic);
@@ -70,18 +71,21 @@ namespace Plugin.FirebasePushNotification
 
         public void Unsubscribe(string topic)
         {
+            Console.WriteLine($"push: unsubscribe {topic}");
             lock (topics)
                 topics.Remove(topic);
         }
 
         public void UnsubscribeAll()
         {
+            Console.WriteLine("push: unsubscribe all");
             lock (topics)
                 topics.Clear();
         }
 
         public void RegisterForPushNotifications()
         {
+            Console.WriteLine("push: register");
             lock (topics)
                 RegisterCount++;
         }
