@@ -74,8 +74,8 @@ namespace MELLERIX.Example
         public static string Screen() => $"--- {TopPage?.GetType().Name} ---{Environment.NewLine}{string.Join(Environment.NewLine, Texts())}";
 
         /// <summary>
-        /// Waits until the screen has not changed for a second with no view model busy, at most
-        /// 30 seconds.
+        /// Waits until the screen has not changed for a second with no view model busy and no
+        /// activity indicator running, at most 30 seconds.
         /// </summary>
         public static void Settle()
         {
@@ -164,7 +164,8 @@ namespace MELLERIX.Example
         private static bool Busy()
         {
             var page = Application.Current?.MainPage;
-            return page != null && All(page).Any(e => e.BindingContext is ViewModels.BaseViewModel vm && vm.IsBusy);
+            return page != null && All(page).Any(e => e.BindingContext is ViewModels.BaseViewModel vm && vm.IsBusy
+                || e is ActivityIndicator indicator && indicator.IsRunning);
         }
 
         public static IEnumerable<Element> All(Element element)
