@@ -23,7 +23,7 @@ namespace MELLERIX.Example
 
         /// <summary>
         /// Serves dataFolder (the sample data when null), points the app at it, creates the app
-        /// and sends it Start, then waits for loading to settle.
+        /// and sends it Start on the main thread, then waits for loading to settle.
         /// </summary>
         public static App Start(string dataFolder = null)
         {
@@ -32,18 +32,21 @@ namespace MELLERIX.Example
             Web = new WebServer(dataFolder ?? WebServer.DefaultDataFolder);
             Web.Start();
             Environment.SetEnvironmentVariable("MELLERIX_WEB_BASE", Web.BaseAddress);
-            App = new App();
-            App.SendStart();
+            HeadlessForms.MainThread.Send(_ =>
+            {
+                App = new App();
+                App.SendStart();
+            }, null);
             Settle();
             return App;
         }
 
         /// <summary>
-        /// Ends the app as the host would, then stops the web stand-in.
+        /// Ends the app on the main thread as the host would, then stops the web stand-in.
         /// </summary>
         public static void Stop()
         {
-            App?.Shutdown();
+            HeadlessForms.MainThread.Send(_ => App?.Shutdown(), null);
             Web?.Dispose();
             App = null;
             Web = null;
@@ -74,8 +77,8 @@ namespace MELLERIX.Example
         public static string Screen() => $"--- {TopPage?.GetType().Name} ---{Environment.NewLine}{string.Join(Environment.NewLine, Texts())}";
 
         /// <summary>
-        /// Waits until the screen has not changed for a second with no view model busy and no
-        /// activity indicator running, at most 30 seconds.
+        /// Waits on the caller's thread until the screen, read on the main thread, has not changed
+        /// for a second with no view model busy and no activity indicator running, at most 30 seconds.
         /// </summary>
         public static void Settle()
         {
@@ -85,17 +88,25 @@ namespace MELLERIX.Example
             {
                 Thread.Sleep(200);
                 string now;
-                try { now = Screen(); } catch (InvalidOperationException) { continue; }
-                stable = now == last && !Busy() ? stable + 1 : 0;
+                bool busy;
+                try { (now, busy) = HeadlessForms.OnMainThread(() => (Screen(), Busy())); } catch (InvalidOperationException) { continue; }
+                stable = now == last && !busy ? stable + 1 : 0;
                 last = now;
             }
         }
 
         /// <summary>
         /// One step of a run: tap:TEXT, tab:N, back, settings, toggle:TEXT, popup:TEXT,
-        /// link:URL, refresh, resume, network:ACCESS, push:received|opened|dismissed:BODY.
+        /// link:URL, refresh, resume, network:ACCESS, push:received|opened|dismissed:BODY, done on
+        /// the main thread; then waits for it to settle.
         /// </summary>
         public static void Run(string step)
+        {
+            HeadlessForms.MainThread.Send(_ => Do(step), null);
+            Settle();
+        }
+
+        private static void Do(string step)
         {
             var parts = step.Split(new[] { ':' }, 2);
             var arg = parts.Length > 1 ? parts[1] : null;
@@ -123,7 +134,6 @@ namespace MELLERIX.Example
                     break;
                 default: throw new ArgumentException($"Unknown step {step}");
             }
-            Settle();
         }
 
         /// <summary>

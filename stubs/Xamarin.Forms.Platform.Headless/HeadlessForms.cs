@@ -1,9 +1,11 @@
 // Stand-in for the Xamarin.Forms platform's Forms.Init (the phone's renderers): platform services for an Android phone with no screen.
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -28,6 +30,61 @@ namespace Xamarin.Forms.Platform.Headless
                 registered = true;
             }
         }
+
+        // The phone's main thread, one for the whole run.
+        public static MainThreadContext MainThread { get; } = new MainThreadContext();
+
+        // Runs func on the main thread and waits for its result; at once when already on it.
+        public static T OnMainThread<T>(Func<T> func)
+        {
+            var result = default(T);
+            MainThread.Send(_ => result = func(), null);
+            return result;
+        }
+    }
+
+    // The main thread: it runs posted work in order, and an await begun on it comes back to it.
+    public sealed class MainThreadContext : SynchronizationContext
+    {
+        private readonly BlockingCollection<(SendOrPostCallback, object)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+        private readonly Thread thread;
+
+        public MainThreadContext()
+        {
+            thread = new Thread(Loop) { IsBackground = true, Name = "main" };
+            thread.Start();
+        }
+
+        public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+
+        // Posts and waits, handing back an exception that the work threw.
+        public override void Send(SendOrPostCallback d, object state)
+        {
+            if (Thread.CurrentThread == thread)
+            {
+                d(state);
+                return;
+            }
+            ExceptionDispatchInfo error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                Post(_ =>
+                {
+                    try { d(state); }
+                    catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                }, null);
+                done.Wait();
+            }
+            error?.Throw();
+        }
+
+        private void Loop()
+        {
+            SetSynchronizationContext(this);
+            foreach (var (callback, state) in queue.GetConsumingEnumerable())
+                callback(state);
+        }
     }
 
     internal class HeadlessPlatformServices : IPlatformServices
@@ -40,7 +97,8 @@ namespace Xamarin.Forms.Platform.Headless
 
         public OSAppTheme RequestedTheme => OSAppTheme.Light;
 
-        // There is one thread that counts as the main thread: the caller's.
+        // Run at once on the caller's thread, as tests build controls on their own thread and read
+        // bound values straight after; the host does a person's steps on HeadlessForms.MainThread.
         public void BeginInvokeOnMainThread(Action action) => action();
 
         public Ticker CreateTicker() => new HeadlessTicker();
