@@ -23,7 +23,7 @@ namespace MELLERIX.Tests
             Assert.Equal("Tonight through Tuesday", sections[0].Item2);
             Assert.Equal("Wednesday through Sunday", sections[1].Item2);
             Assert.Equal("", sections[2].Item2);
-            Assert.Equal("Rain spreads inland.Storms Tuesday.", sections[0].Item3);
+            Assert.Equal("Rain spreads inland. Storms Tuesday.", sections[0].Item3);
             Assert.Equal("A front arrives.", sections[1].Item3);
             Assert.Equal("VFR tonight.", sections[2].Item3);
             Assert.Equal("1012 PM CDT Mon Oct 14 2030", product.Timestamp);
@@ -31,6 +31,7 @@ namespace MELLERIX.Tests
             var all = new AfdProduct { ProductText = Text }.GetSections();
 
             Assert.Equal(new[] { "MARINE", "AVIATION", "SHORT TERM", "FIRE WEATHER", "LONG TERM" }, all.ConvertAll(s => s.Item1));
+            Assert.Equal(all, product.GetSections());
         }
     }
 }

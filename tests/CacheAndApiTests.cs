@@ -16,7 +16,7 @@ namespace MELLERIX.Tests
     public class CacheAndApiTests : AppTest
     {
         [Fact]
-        public void WithTheWebUnreachableTheLastLocationWeatherAndNewsComeFromTheCache()
+        public async Task WithTheWebUnreachableTheLastLocationWeatherAndNewsComeFromTheCache()
         {
             Launched();
             Host.Start();
@@ -29,7 +29,7 @@ namespace MELLERIX.Tests
             Assert.True(Shows("Flood Watch for Tuesday as heavy rain returns"));
             Host.Run("tab:1");
             Assert.True(Shows("Hurricane season recap so far"));
-            Assert.Contains(Microsoft.AppCenter.Crashes.Crashes.SentErrors, e => e.Exception is ArgumentNullException);
+            Assert.Null(await Resolve<IWeatherService>().GetLatestAFD("HGX"));
             Assert.False(((NwsFeedPageViewModel)All(Host.TopPage).OfType<Views.NwsFeedPage>().Single().BindingContext).IsBusy);
         }
 

@@ -45,11 +45,25 @@ namespace MELLERIX.Tests
             Host.Start();
 
             Host.Run("tap:Houston");
-            Host.Run("popup:Hobby");
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Host.Run("popup:Hobby");
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
+            }
 
             Assert.True(Shows("78°F"));
             Assert.True(Shows("Mostly Cloudy"));
             Assert.Equal("Hobby", Resolve<ICacheService>().Device.GetObject<Location>("current_location").City);
+            Assert.Equal(29.5858, Resolve<ILocationProvider>().CurrentLocation.Point.Latitude);
+
+            Host.Run("network:None");
+            Host.Run("tap:Hobby");
+            Host.Run("popup:Conroe");
+            Assert.False(((MainPageViewModel)Host.Find<MainPage>(Host.TopPage).BindingContext).IsLoadingWeather);
             Host.Stop();
 
             Host.Start();

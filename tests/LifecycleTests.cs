@@ -35,6 +35,7 @@ namespace MELLERIX.Tests
 
             Assert.Equal(5, Resolve<ICacheService>().Device.GetObject<Stage[]>("flood-scale-stages").Length);
             Assert.Equal(0, Preferences.Get("keep_posts_for_key", -1));
+            Assert.Contains("Fixed type issue mentioned in ADO item 443", Logged("Info"));
             Assert.Equal(new[] { "mellerix_alerts", "new_posts" }, CrossFirebasePushNotification.Manager.SubscribedTopics.OrderBy(t => t));
             Assert.Equal("android=<app-center-android-secret>;", AppCenter.AppSecret);
             Assert.Equal(new[] { typeof(Analytics), typeof(Microsoft.AppCenter.Crashes.Crashes) }, AppCenter.Services);
@@ -44,6 +45,12 @@ namespace MELLERIX.Tests
             Preferences.Set("mellerix_notification", false);
             Host.Start();
             Assert.Equal(new[] { "new_posts" }, CrossFirebasePushNotification.Manager.SubscribedTopics);
+            Host.Stop();
+
+            CrossFirebasePushNotification.Reset();
+            Preferences.Set("push_notifications", false);
+            Host.Start();
+            Assert.Empty(CrossFirebasePushNotification.Manager.SubscribedTopics);
         }
 
         [Fact]
@@ -128,6 +135,14 @@ namespace MELLERIX.Tests
             button.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(button);
 
             Assert.Equal(1, tapped);
+        }
+
+        [Fact]
+        public void TabViewControlTemplateBuildsItsContent()
+        {
+            Host.Start();
+
+            Assert.IsType<StackLayout>(HeadlessForms.OnMainThread(() => new TabViewControlTemplate()).Content);
         }
 
         [Fact]

@@ -36,10 +36,16 @@ namespace MELLERIX.Tests
             Host.Find<RadioButton>(news, r => r.Content.ToString() == "All").IsChecked = true;
             Assert.Equal(5, vm.FilteredNews.Count);
 
+            Host.Find<RadioButton>(news, r => r.Content.ToString() == "Tropics").IsChecked = true;
             var feed = System.IO.Path.Combine(web, "weather-news.example", "feed", "index");
-            System.IO.File.WriteAllText(feed, System.IO.File.ReadAllText(feed).Replace("Hurricane season recap so far", "Hurricane season ends"));
+            System.IO.File.WriteAllText(feed, System.IO.File.ReadAllText(feed).Replace("Hurricane season recap so far", "Hurricane season ends")
+                .Replace("13:20:00 +0000</pubDate>\n\t\t<category><![CDATA[Tropics]]></category>", "08:20:00 -0500</pubDate>")
+                .Replace("<description><![CDATA[Twelve named storms have formed so far this season, and Texas has been spared a direct landfall.]]></description>", ""));
             Host.Run("refresh");
             Assert.True(Shows("Hurricane season ends"));
+            Assert.Equal("All", vm.Categories.Single(c => c.IsSelected).Name);
+            var ends = vm.FilteredNews.Single(p => p.Title == "Hurricane season ends");
+            Assert.Equal((DateTimeOffset.Parse("2030-10-11T13:20:00Z"), "", null), (ends.PublicationDate, ends.Category.Name, ends.Description));
         }
 
         [Fact]

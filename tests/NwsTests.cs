@@ -16,7 +16,7 @@ namespace MELLERIX.Tests
     public class NwsTests : AppTest
     {
         [Fact]
-        public void NwsShowsTheDiscussionInOrderWithItsTimestampAndTheActiveAlerts()
+        public async Task NwsShowsTheDiscussionInOrderWithItsTimestampAndTheActiveAlerts()
         {
             var web = CopySample();
             Launched();
@@ -39,9 +39,14 @@ namespace MELLERIX.Tests
                 File.WriteAllText(product, File.ReadAllText(product).Replace("1012 PM CDT", "415 AM CDT"));
             Host.Run("refresh");
             Assert.Equal("415 AM CDT Mon Oct 14 2030", Host.Texts().Last());
+            Assert.Equal("FXUS64", ((NwsFeedPageViewModel)All(Host.TopPage).OfType<NwsFeedPage>().Single().BindingContext).AFD.WmoCollectiveId);
 
             Host.Run("settings");
             Assert.IsType<SettingsPage>(Host.TopPage);
+
+            Resolve<ICacheService>().Device.Remove("hgx_afd_product_id");
+            File.WriteAllText(Path.Combine(web, "api.weather.gov", "products", "types", "AFD", "locations", "HGX"), "{\"@graph\":[]}");
+            Assert.Null(await Resolve<IWeatherService>().GetLatestAFD("HGX"));
         }
 
         [Fact]
@@ -62,7 +67,16 @@ namespace MELLERIX.Tests
             Assert.Equal("", root.AlertsBadgeText);
 
             File.WriteAllText(zone, "{\"features\":[{\"id\":\"a\",\"properties\":{\"event\":\"Flood Watch\",\"sent\":\"2030-10-14T15:42:00-05:00\"}}]}");
-            var alert = (await weather.GetAlerts("TXZ213")).Single();
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            Alert alert;
+            try
+            {
+                alert = (await weather.GetAlerts("TXZ213")).Single();
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
+            }
             Assert.Equal(("Flood Watch", System.DateTimeOffset.Parse("2030-10-14T15:42:00-05:00")), (alert.Event, alert.Sent));
             Assert.True(frame.IsVisible);
 

@@ -59,12 +59,25 @@ namespace MELLERIX.Tests
             WaitFor(() => !push.SubscribedTopics.Contains("new_posts"));
             Assert.False(Preferences.Get("new_blog_notification", true));
 
+            Host.Run("back");
+            Host.Run("tap:Notifications");
+            Thread.Sleep(500);
+            Assert.False(Host.Find<MellerixSwitchCell>(Host.TopPage, c => c.Text == "New Blog Posts").Value);
+            Assert.Equal(new[] { "general", "mellerix_alerts", "nws_alerts" }, push.SubscribedTopics.OrderBy(t => t));
+
             Host.Run("toggle:Push Notifications");
             WaitFor(() => push.SubscribedTopics.Length == 0);
             Assert.False(Preferences.Get("push_notifications", true));
             Assert.True(Preferences.Get("mellerix_notification", false));
             Host.Run("back");
             Assert.IsType<SettingsPage>(Host.TopPage);
+
+            Host.Run("tap:Notifications");
+            Thread.Sleep(500);
+            Assert.Empty(push.SubscribedTopics);
+            Host.Run("toggle:Push Notifications");
+            WaitFor(() => push.SubscribedTopics.Length == 4);
+            Assert.Equal(new[] { "general", "mellerix_alerts", "new_posts", "nws_alerts" }, push.SubscribedTopics.OrderBy(t => t));
         }
 
         [Fact]

@@ -10,6 +10,7 @@ namespace MELLERIX.Controls
 
         public TabViewControlTemplate()
         {
+            InitializeComponent();
             // TemplateBinding reads IsSelected from the control this template is applied to, so
             // the tab follows that control's selection.
             SetBinding(IsSelectedProperty, new TemplateBinding(path: "IsSelected"));

@@ -9,15 +9,13 @@ namespace MELLERIX.Helpers
     public static class DateTimeExtensions
     {
         /// <summary>
-        /// Convert a DateTimeOffset to local time.  This will not work for UTC times.  Do not use the
-        /// xxxUtcTime for this, use regular DateTime.
+        /// Convert a DateTimeOffset to local time, keeping the instant it names whatever its offset.
         /// </summary>
         /// <returns>Local time.</returns>
         /// <param name="dto">This <see cref="DateTimeOffset"/>.</param>
         public static DateTimeOffset ToLocal(this DateTimeOffset dto)
         {
-            // Treats the offset's clock time as UTC and ignores the offset itself.
-            return TimeZoneInfo.ConvertTimeFromUtc(dto.DateTime, TimeZoneInfo.Local);
+            return TimeZoneInfo.ConvertTimeFromUtc(dto.UtcDateTime, TimeZoneInfo.Local);
         }
 
         /// <summary>
@@ -79,10 +77,10 @@ namespace MELLERIX.Helpers
                             hourLength = i - 1;
                         }
 
-                        // Hour digits run from after 'T' to before the final unit letter, e.g.
-                        // "PT6H" gives 6 hours.
+                        // Hour digits run from after 'T' to before the 'H', e.g. "PT6H30M" gives 6
+                        // hours.
                         hourStart = i + 1;
-                        minLength = length - 1;
+                        minLength = period.IndexOf('H');
                     }
                 }
             }

@@ -23,15 +23,15 @@ namespace MELLERIX.Helpers
             {
                 var syndicationFeed = SyndicationFeed.Load(xmlReader);
                 // Select is lazy, so this projection runs when the caller enumerates the result,
-                // not inside Task.Run. Every item needs a title, a summary, at least one link and
-                // one category, or enumeration throws.
+                // not inside Task.Run. Every item needs a title and at least one link, or
+                // enumeration throws; a missing summary or category leaves that value empty.
                 var news = syndicationFeed?.Items.Select(item => new T
                 {
                     Title = item.Title.Text,
                     Link = item.Links.First().Uri.ToString(),
-                    Description = item.Summary.Text,
+                    Description = item.Summary?.Text,
                     PublicationDate = item.PublishDate.ToLocal(),
-                    Category = new Category(item.Categories.First().Name),
+                    Category = new Category(item.Categories.FirstOrDefault()?.Name ?? string.Empty),
                     Content = GetValueByOuterName(item, "encoded"),
                     CommentRss = GetValueByOuterName(item, "commentRss"),
                     CommentsCount = int.TryParse(GetValueByOuterName(item, "comments", "http://purl.org/rss/1.0/modules/slash/"), out var cc2) ? cc2 : 0,

@@ -60,6 +60,8 @@ namespace MELLERIX.Models
                 // leave null slots that are dropped below.
                 sectionsListLength = _requestedSections.Length;
             }
+            else
+                _requestedSections = null;
 
             var sections = new Tuple<string, string, string>[sectionsListLength];
 
@@ -108,7 +110,8 @@ namespace MELLERIX.Models
                     else if (text == string.Empty)
                         sb.Append("\n\n");
                     else
-                        sb.Append(text);
+                        // A line wrapped from the one before is joined to it by a space.
+                        sb.Append(sb.Length > 0 && sb[sb.Length - 1] != '\n' ? " " + text : text);
                 }
 
                 // Titles with no body text are omitted.

@@ -15,7 +15,7 @@ namespace MELLERIX.Models
         /// <summary>
         /// The JSON key is read exactly as given here.
         /// </summary>
-        [JsonProperty("moCollectiveId")]
+        [JsonProperty("wmoCollectiveId")]
         public string WmoCollectiveId { get; set; }
 
         [JsonProperty("issuingOffice")]

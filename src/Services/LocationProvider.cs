@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -125,7 +126,7 @@ namespace MELLERIX.Services
                     Y = int.Parse(data["gridY"].Value<string>())
                 };
 
-                location.Point = new Point(double.Parse(geo[1].Value<string>()), double.Parse(geo[0].Value<string>()));
+                location.Point = new Point(double.Parse(geo[1].Value<string>(), CultureInfo.InvariantCulture), double.Parse(geo[0].Value<string>(), CultureInfo.InvariantCulture));
                 location.ForecastGridDataUrl = data["forecastGridData"].Value<string>();
                 location.RadarStationUrl = data["radarStation"].Value<string>();
 

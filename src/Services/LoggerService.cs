@@ -31,7 +31,7 @@ namespace MELLERIX.Services
 
         public void Log(string message)
         {
-            Log(message, null);
+            Log(message, (object)null);
         }
     }
 }

@@ -65,7 +65,7 @@ namespace MELLERIX.Services
 
         public void Log(string message)
         {
-            Log(message, null);
+            Log(message, (object)null);
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using HtmlAgilityPack;
@@ -88,15 +89,15 @@ namespace MELLERIX.Services
 
                     var sent = properties["sent"];
                     if (sent != null && sent.Type != JTokenType.Null)
-                        alert.Sent = DateTimeOffset.Parse(sent.Value<string>());
+                        alert.Sent = DateTimeOffset.Parse(sent.Value<string>(), CultureInfo.InvariantCulture);
 
                     var effective = properties["effective"];
                     if (effective != null && effective.Type != JTokenType.Null)
-                        alert.Effective = DateTimeOffset.Parse(effective.Value<string>());
+                        alert.Effective = DateTimeOffset.Parse(effective.Value<string>(), CultureInfo.InvariantCulture);
 
                     var expires = properties["expires"];
                     if (expires != null && expires.Type != JTokenType.Null)
-                        alert.Expires = DateTimeOffset.Parse(expires.Value<string>());
+                        alert.Expires = DateTimeOffset.Parse(expires.Value<string>(), CultureInfo.InvariantCulture);
 
                     var status = properties["status"];
                     if (status != null && status.Type != JTokenType.Null)
@@ -161,7 +162,8 @@ namespace MELLERIX.Services
             if (_cacheService.Device.Exists("hgx_afd_product_id"))
             {
                 var id = _cacheService.Device.GetObject<string>("hgx_afd_product_id");
-                product = JsonConvert.DeserializeObject<AfdProduct>(await _apiService.GetString($"https://api.weather.gov/products/{id}"));
+                product = await GetAfd(id);
+                if (product is null) return null;
             }
             else
             {
@@ -171,6 +173,7 @@ namespace MELLERIX.Services
                 // Takes the first entry of the listing as the latest product.
                 var latestProduct = latest.Graph.FirstOrDefault();
                 product = await GetAfd(latestProduct?.Id);
+                if (product is null) return null;
                 // Stores the id under a fixed key, so the cached id is shared regardless of which
                 // locationId was passed.
                 _cacheService.Device.AddOrUpdateValue("hgx_afd_product_id", product.Id);
@@ -341,8 +344,8 @@ namespace MELLERIX.Services
             try
             {
                 // A day/night-specific entry wins over the generic name; sign is null when the URL
-                // has neither segment.
-                if (WeatherIcons.ContainsKey(sign))
+                // has neither segment, and the generic name is looked up alone.
+                if (sign != null && WeatherIcons.ContainsKey(sign))
                     return WeatherIcons[sign].ToString();
 
                 // Hashtable's indexer returns null for an unknown key, so ToString throws and the
@@ -523,7 +526,7 @@ namespace MELLERIX.Services
 
             var document = new HtmlDocument();
             document.LoadHtml(jsonResponse);
-            var floodMapNode = document?.GetElementbyId("right-sidebar")?.Descendants("aside").ElementAt(0);
+            var floodMapNode = document?.GetElementbyId("right-sidebar")?.Descendants("aside").FirstOrDefault();
             if (floodMapNode is null) return 0;
             var imageUrl = floodMapNode.InnerHtml.ExtractImageFromUrl();
             if (imageUrl is null) return 0;

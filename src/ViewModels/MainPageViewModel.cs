@@ -135,13 +135,20 @@ namespace MELLERIX.ViewModels
         }
 
         /// <summary>
-        /// The loading flag is cleared only if SetCurrentLocation completes; an exception leaves it
-        /// set.
+        /// The loading flag is cleared whether or not SetCurrentLocation completes; a failure is
+        /// logged.
         /// </summary>
         private async void OnSelectCityTapped(Location location)
         {
             IsLoadingWeather = true;
-            await SetCurrentLocation(location);
+            try
+            {
+                await SetCurrentLocation(location);
+            }
+            catch (Exception ex)
+            {
+                LoggerService.Error(ex.Message, ex);
+            }
             IsLoadingWeather = false;
         }
 

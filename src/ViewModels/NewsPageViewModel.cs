@@ -99,8 +99,8 @@ namespace MELLERIX.ViewModels
                 await RunTask(LoadNews());
             }
 
-            // Reset shows all posts, but category selection flags are not cleared, so the
-            // highlighted category may not match the list.
+            // Reset shows all posts and selects "All", so the highlighted category matches the
+            // list.
             Reset();
             await Task.Delay(TimeSpan.FromMilliseconds(100));
             _isInitialized = true;
@@ -175,7 +175,7 @@ namespace MELLERIX.ViewModels
 
         private void Reset()
         {
-            FilterByCategory(null);
+            OnCategorySelected(Categories.First());
         }
 
         /// <summary>

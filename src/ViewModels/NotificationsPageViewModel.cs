@@ -15,6 +15,7 @@ namespace MELLERIX.ViewModels
 	public class NotificationsPageViewModel : BaseViewModel
 	{
 		private readonly IEssentialsService _essentialsService;
+		private Task _topicCalls = Task.CompletedTask;
 
 		public NotificationsPageViewModel(IEssentialsService essentialsService, ILoggerService loggerService) : base(loggerService)
 		{
@@ -38,10 +39,17 @@ namespace MELLERIX.ViewModels
 				OnPreferenceSet("push_notifications", _pushNotifications);
 
 				// Turning push on also turns on blog and Mellerix alerts, which subscribes their
-				// topics; NWS alerts are left as they are.
+				// topics; NWS alerts are left as they are. Toggles already on get their topics back,
+				// as turning push off cleared them.
 				if (value)
 				{
 					SubscribeTopic("general");
+					if (NewBlogPosts)
+						SubscribeTopic("new_posts");
+					if (MellerixAlerts)
+						SubscribeTopic("mellerix_alerts");
+					if (NwsAlerts)
+						SubscribeTopic("nws_alerts");
 					NewBlogPosts = true;
 					MellerixAlerts = true;
 					return;
@@ -66,7 +74,7 @@ namespace MELLERIX.ViewModels
 				SetProperty(ref _newBlogPosts, value);
 				OnPreferenceSet("new_blog_notification", _newBlogPosts);
 
-				if (value)
+				if (value && PushNotifications)
 					SubscribeTopic("new_posts");
 				else
 					UnsubscribeTopic("new_posts");
@@ -85,7 +93,7 @@ namespace MELLERIX.ViewModels
 				SetProperty(ref _mellerixAlerts, value);
 				OnPreferenceSet("mellerix_notification", _mellerixAlerts);
 
-				if (value)
+				if (value && PushNotifications)
 					SubscribeTopic("mellerix_alerts");
 				else
 					UnsubscribeTopic("mellerix_alerts");
@@ -104,7 +112,7 @@ namespace MELLERIX.ViewModels
 				SetProperty(ref _nwsAlerts, value);
 				OnPreferenceSet("nws_notification", _nwsAlerts);
 
-				if (value)
+				if (value && PushNotifications)
 					SubscribeTopic("nws_alerts");
 				else
 					UnsubscribeTopic("nws_alerts");
@@ -128,9 +136,9 @@ namespace MELLERIX.ViewModels
 
 		private void SubscribeTopic(string topic)
 		{
-			// Topic calls run on a background thread and are not awaited, so failures are not
-			// observed here.
-			Task.Run(() =>
+			// Topic calls run in order on a background thread and are not awaited, so failures are
+			// not observed here.
+			_topicCalls = _topicCalls.ContinueWith(_ =>
 			{
 				CrossFirebasePushNotification.Current.Subscribe(topic);
 			});
@@ -138,7 +146,7 @@ namespace MELLERIX.ViewModels
 
 		private void UnsubscribeTopic(string topic)
 		{
-			Task.Run(() =>
+			_topicCalls = _topicCalls.ContinueWith(_ =>
 			{
 				CrossFirebasePushNotification.Current.Unsubscribe(topic);
 			});
@@ -146,7 +154,7 @@ namespace MELLERIX.ViewModels
 
 		private void ClearTopics()
 		{
-			Task.Run(() =>
+			_topicCalls = _topicCalls.ContinueWith(_ =>
 			{
 				CrossFirebasePushNotification.Current.UnsubscribeAll();
 			});
@@ -155,16 +163,20 @@ namespace MELLERIX.ViewModels
 		}
 
 		/// <summary>
-		/// PushNotifications is applied first; when true it switches the child toggles on before
-		/// their own stored values are applied, so a stored false then unsubscribes again. Every
+		/// The stored values are read first. PushNotifications is applied first; when true it
+		/// switches the child toggles on before their own stored values are applied, so a stored
+		/// false then unsubscribes again. A child's topic is subscribed only while push is on. Every
 		/// preference defaults to true.
 		/// </summary>
 		private void InitializePreferences()
 		{
+			var newBlogPosts = (bool)_essentialsService.GetPreference("new_blog_notification", true);
+			var mellerixAlerts = (bool)_essentialsService.GetPreference("mellerix_notification", true);
+			var nwsAlerts = (bool)_essentialsService.GetPreference("nws_notification", true);
 			PushNotifications = (bool)_essentialsService.GetPreference("push_notifications", true);
-			NewBlogPosts = (bool)_essentialsService.GetPreference("new_blog_notification", true);
-			MellerixAlerts = (bool)_essentialsService.GetPreference("mellerix_notification", true);
-			NwsAlerts = (bool)_essentialsService.GetPreference("nws_notification", true);
+			NewBlogPosts = newBlogPosts;
+			MellerixAlerts = mellerixAlerts;
+			NwsAlerts = nwsAlerts;
 		}
 	}
 }

@@ -95,11 +95,12 @@ namespace MELLERIX.ViewModels
             var found = cache.FirstOrDefault(p => p.Title.StartsWith(title));
             if (found is null)
             {
-                // If the fetch faulted, the tap is dropped without logging anything.
+                // If the fetch faulted, the failure is logged and the tap is dropped.
                 await _newsService.GetNews().ContinueWith(t =>
                 {
                     if (t.IsFaulted)
                     {
+                        LoggerService.Error(t.Exception.Message, t.Exception);
                         return;
                     }
 
