@@ -126,6 +126,7 @@ namespace MELLERIX
             // A missing preference means a first run: opt the user in and subscribe. Afterwards
             // the stored choice decides, with push notifications on, and a topic absent from
             // SubscribedTopics is subscribed again.
+            var push = (bool)_essentialsService.GetPreference("push_notifications", true);
             if (!_essentialsService.PreferenceExists("new_blog_notification"))
             {
                 _essentialsService.SavePreference("new_blog_notification", true);
@@ -133,7 +134,7 @@ namespace MELLERIX
             }
             else
             {
-                if ((bool)_essentialsService.GetPreference("new_blog_notification", true) && (bool)_essentialsService.GetPreference("push_notifications", true))
+                if ((bool)_essentialsService.GetPreference("new_blog_notification", true) && push)
                 {
                     if (!CrossFirebasePushNotification.Current.SubscribedTopics.Contains("new_posts"))
                         CrossFirebasePushNotification.Current.Subscribe("new_posts");
@@ -148,7 +149,7 @@ namespace MELLERIX
             }
             else
             {
-                if ((bool)_essentialsService.GetPreference("mellerix_notification", true) && (bool)_essentialsService.GetPreference("push_notifications", true))
+                if ((bool)_essentialsService.GetPreference("mellerix_notification", true) && push)
                 {
                     if (!CrossFirebasePushNotification.Current.SubscribedTopics.Contains("mellerix_alerts"))
                         CrossFirebasePushNotification.Current.Subscribe("mellerix_alerts");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using MELLERIX.Example;
@@ -60,6 +61,20 @@ namespace MELLERIX.Tests
                 File.Copy(file, copy);
             }
             return target;
+        }
+
+        /// <summary>
+        /// The device's language, on every thread that has not set its own, until disposed.
+        /// </summary>
+        protected static IDisposable Culture(string name)
+        {
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo(name);
+            return new CultureReset();
+        }
+
+        private sealed class CultureReset : IDisposable
+        {
+            public void Dispose() => CultureInfo.DefaultThreadCurrentCulture = null;
         }
 
         protected static IEnumerable<Element> All(Element element) => Host.All(element);

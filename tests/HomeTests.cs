@@ -45,15 +45,8 @@ namespace MELLERIX.Tests
             Host.Start();
 
             Host.Run("tap:Houston");
-            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
-            try
-            {
+            using (Culture("de-DE"))
                 Host.Run("popup:Hobby");
-            }
-            finally
-            {
-                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
-            }
 
             Assert.True(Shows("78°F"));
             Assert.True(Shows("Mostly Cloudy"));

@@ -67,16 +67,9 @@ namespace MELLERIX.Tests
             Assert.Equal("", root.AlertsBadgeText);
 
             File.WriteAllText(zone, "{\"features\":[{\"id\":\"a\",\"properties\":{\"event\":\"Flood Watch\",\"sent\":\"2030-10-14T15:42:00-05:00\"}}]}");
-            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
             Alert alert;
-            try
-            {
+            using (Culture("de-DE"))
                 alert = (await weather.GetAlerts("TXZ213")).Single();
-            }
-            finally
-            {
-                System.Globalization.CultureInfo.DefaultThreadCurrentCulture = null;
-            }
             Assert.Equal(("Flood Watch", System.DateTimeOffset.Parse("2030-10-14T15:42:00-05:00")), (alert.Event, alert.Sent));
             Assert.True(frame.IsVisible);
 
