@@ -15,11 +15,11 @@ namespace MELLERIX.Data
     {
         internal SQLiteConnection _databaseConnection;
 
-        public Database(IFileService sqLite) 
+        public Database(IFileService fileService) 
         { 
             // The file path comes from the file service. The connection stays open for the life of
             // this object.
-            this._databaseConnection = new SQLiteConnection(sqLite.GetCacheFilePath(), true); /*storeDateTimeAsTicks: true*/
+            this._databaseConnection = new SQLiteConnection(fileService.GetCacheFilePath(), true); /*storeDateTimeAsTicks: true*/
         }
 
         private readonly object _locker = new object();

@@ -34,9 +34,9 @@ namespace MELLERIX.Helpers
                     Category = new Category(item.Categories.FirstOrDefault()?.Name ?? string.Empty),
                     Content = GetValueByOuterName(item, "encoded"),
                     CommentRss = GetValueByOuterName(item, "commentRss"),
-                    CommentsCount = int.TryParse(GetValueByOuterName(item, "comments", "http://purl.org/rss/1.0/modules/slash/"), out var cc2) ? cc2 : 0,
+                    CommentsCount = int.TryParse(GetValueByOuterName(item, "comments", "http://purl.org/rss/1.0/modules/slash/"), out var commentsCount) ? commentsCount : 0,
                     Creator = GetValueByOuterName(item, "creator"),
-                    PubId = int.TryParse(GetValueByOuterName(item, "post-id"), out var pubId2) ? pubId2 : -1,
+                    PubId = int.TryParse(GetValueByOuterName(item, "post-id"), out var pubId) ? pubId : -1,
                     ImageUrl = StringHelpers.ExtractImageFromUrl(GetValueByOuterName(item, "encoded")),
                 }) ?? new List<T>();
                 return news;

@@ -18,12 +18,12 @@ namespace MELLERIX.Helpers
             {
                 cel = cel.Substring(0, cel.IndexOf('.'));
             }
-            if (!int.TryParse(cel, out var celciun))
+            if (!int.TryParse(cel, out var celsius))
             {
                 return -1;
             }
 
-            return (celciun * 9 / 5) + 32;
+            return (celsius * 9 / 5) + 32;
         }
 
         public static int ToF(this int cel) => (cel * 9 / 5) + 32;

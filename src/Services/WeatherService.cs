@@ -521,11 +521,11 @@ namespace MELLERIX.Services
         /// </summary>
         private async Task<int> GetFloodScale()
         {
-            var jsonResponse = await _apiService.GetString("https://weather-blog.example/");
-            if (jsonResponse is null) return 0;
+            var html = await _apiService.GetString("https://weather-blog.example/");
+            if (html is null) return 0;
 
             var document = new HtmlDocument();
-            document.LoadHtml(jsonResponse);
+            document.LoadHtml(html);
             var floodMapNode = document?.GetElementbyId("right-sidebar")?.Descendants("aside").FirstOrDefault();
             if (floodMapNode is null) return 0;
             var imageUrl = floodMapNode.InnerHtml.ExtractImageFromUrl();

@@ -210,20 +210,20 @@ namespace MELLERIX.ViewModels
         {
             try
             {
-                var key = $"location_info_{location.City}";
+                var locationKey = $"location_info_{location.City}";
 
-                if (_cacheService.Device.Exists(key))
+                if (_cacheService.Device.Exists(locationKey))
                 {
                     // The cached Location replaces the argument, so the weather key below uses the
                     // cached city name.
-                    location = _cacheService.Device.GetObject<Location>(key);
+                    location = _cacheService.Device.GetObject<Location>(locationKey);
                 }
 
-                var key2 = $"weather_{location.City}";
+                var weatherKey = $"weather_{location.City}";
 
-                if (_cacheService.Device.Exists(key2))
+                if (_cacheService.Device.Exists(weatherKey))
                 {
-                    CurrentWeather = _cacheService.Device.GetObject<WeatherInfo>(key2);
+                    CurrentWeather = _cacheService.Device.GetObject<WeatherInfo>(weatherKey);
                 }
 
                 UpdateTopNews();

@@ -25,7 +25,7 @@ namespace MELLERIX.Views
         /// context, so the item type needs Headline, Effective, Expires, Status, Urgency, Event,
         /// Severity, Certainty, Response, Instruction, Description, SenderName and Sent.
         /// </summary>
-        private object LoadDataTemplate()
+        private object LoadAlertTemplate()
         {
             var alertExpander = new Expander { StyleId = "AlertExpander" };
 

@@ -92,7 +92,7 @@ namespace MELLERIX.Views
                 Margin = new Thickness(0, 0, 0, 30)
             };
             alertList.SetBinding(BindableLayout.ItemsSourceProperty, "Alerts");
-            BindableLayout.SetItemTemplate(alertList, new DataTemplate(LoadDataTemplate));
+            BindableLayout.SetItemTemplate(alertList, new DataTemplate(LoadAlertTemplate));
             AlertsStack.Children.Add(alertList);
 
             AlertsFrame = new Frame
