@@ -10,7 +10,7 @@ namespace MELLERIX.Controls
         /// Default is null, so the image is empty until a source is set; the XAML Image binds to
         /// this property via the popup's own x:Name reference.
         /// </summary>
-        public static BindableProperty SourceProperty = BindableProperty.Create("Source", typeof(ImageSource), typeof(RadarPopup), (ImageSource)null, BindingMode.OneWay);
+        public static BindableProperty SourceProperty = BindableProperty.Create("Source", typeof(ImageSource), typeof(RadarPopup), null, BindingMode.OneWay);
         public ImageSource Source
         {
             get { return (ImageSource)GetValue(SourceProperty); }

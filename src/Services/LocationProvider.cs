@@ -112,7 +112,6 @@ namespace MELLERIX.Services
                 // GeoJSON order is longitude, latitude; Point below takes geo[1] (latitude) first.
                 JToken geo = data["relativeLocation"]["geometry"]["coordinates"];
                 location.Id = data["@id"].Value<string>();
-                location.City = location.City;
                 location.State = data["relativeLocation"]["properties"]["state"].Value<string>();
                 location.ZoneForecast = data["forecastZone"].Value<string>();
                 location.County = data["county"].Value<string>();

@@ -58,7 +58,7 @@ namespace MELLERIX.Services
         /// </summary>
         private void UpdateCache(IEnumerable<FeedItem> feedItems)
         {
-            int keepPostsFor = (int)_essentialsService.GetPreference("keep_posts_for_key", (int)0);
+            int keepPostsFor = (int)_essentialsService.GetPreference("keep_posts_for_key", 0);
             TimeSpan expiry = keepPostsFor > 0 ? new TimeSpan(keepPostsFor, 0, 0, 0) : TimeSpan.MaxValue;
             if (!_cacheService.Device.Exists("news_items_key"))
             {

@@ -334,7 +334,7 @@ namespace MELLERIX.Services
             iconName = iconUrl.Substring(startIndex, length);
             if (iconName.Contains(",")) //10%,20% returned for some icon names
             {
-                iconName = iconName.Substring(0, iconName.IndexOf(',') - 0);
+                iconName = iconName.Substring(0, iconName.IndexOf(','));
             }
             string sign = null;
             if (iconUrl.Contains("/day/"))

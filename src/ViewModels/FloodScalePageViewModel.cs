@@ -1,4 +1,3 @@
-using System.Drawing;
 using Prism.Commands;
 using MELLERIX.Services;
 using Prism.Navigation;
@@ -47,18 +46,18 @@ namespace MELLERIX.ViewModels
         }
 
         /// <summary>
-        /// Stages run 1 to 5 in rising severity; each Xamarin colour is cast to
+        /// Stages run 1 to 5 in rising severity; each Xamarin colour converts to
         /// System.Drawing.Color.
         /// </summary>
         private Stage[] PopulateStages()
         {
             return new Stage[]
             {
-                new Stage(1, (Color)Xamarin.Forms.Color.FromHex("#2b9d0b"), new string[] { "Nuisance street flooding", "Frontage road flooding", "Minor isolated impacts" }),
-                new Stage(2, (Color)Xamarin.Forms.Color.FromHex("#e7b301"), new string[] {"Localized flash flooding", "Impact isolated to certain areas (i.e. only Katy)"}),
-                new Stage(3, (Color)Xamarin.Forms.Color.FromHex("#e17d02"), new string[] {"Significant flash flooding", "100s of homes flooded", "Long-duration event"}),
-                new Stage(4, (Color)Xamarin.Forms.Color.FromHex("#dd0605"), new string[] {"Significant flooding", "1000s of homes flooded", "Partial city shutdown"}),
-                new Stage(5, (Color)Xamarin.Forms.Color.FromHex("#73157a"), new string[] {"Massive & severe event", "100,000s of homes flooded", "Multi-day city shutdown"}),
+                new Stage(1, Xamarin.Forms.Color.FromHex("#2b9d0b"), new string[] { "Nuisance street flooding", "Frontage road flooding", "Minor isolated impacts" }),
+                new Stage(2, Xamarin.Forms.Color.FromHex("#e7b301"), new string[] {"Localized flash flooding", "Impact isolated to certain areas (i.e. only Katy)"}),
+                new Stage(3, Xamarin.Forms.Color.FromHex("#e17d02"), new string[] {"Significant flash flooding", "100s of homes flooded", "Long-duration event"}),
+                new Stage(4, Xamarin.Forms.Color.FromHex("#dd0605"), new string[] {"Significant flooding", "1000s of homes flooded", "Partial city shutdown"}),
+                new Stage(5, Xamarin.Forms.Color.FromHex("#73157a"), new string[] {"Massive & severe event", "100,000s of homes flooded", "Multi-day city shutdown"}),
             };
         }
     }

@@ -93,8 +93,6 @@ namespace MELLERIX.ViewModels
 			}
 
 			KeepPostForOptions = new Dictionary<string, int>(temp);
-			temp.Clear();
-			temp = null;
 
 			// HACK: Fixes IndexOutOfRange for Xamarin Bug.
 			_cacheService.Device.AddOrUpdateValue("keep_post_days_options", KeepPostForOptions);

@@ -18,7 +18,6 @@ namespace MELLERIX.Views
         /// </summary>
         private static object StaticResource(string key) => Application.Current.Resources[key];
 
-        private NwsFeedPage @this;
         private ScrollView MainScroll;
         private StackLayout AlertsStack;
         private Frame AlertsFrame;
@@ -30,8 +29,6 @@ namespace MELLERIX.Views
         /// </summary>
         private void InitializeComponent()
         {
-            @this = this;
-
             var rotationConverter = new BoolToObjectConverter
             {
                 FalseObject = "90",

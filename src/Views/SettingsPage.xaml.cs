@@ -35,7 +35,7 @@ namespace MELLERIX.Views
 
             var options = _vm.KeepPostForOptions.Keys.ToArray();
             // Popup height is 48 per option, so three options give 144.
-            var selectedOption = await Application.Current.MainPage.ShowCompatiblePopup(options, 200, options.Count() * 48, LayoutOptions.End, LayoutOptions.Center, null, null, null, null);
+            var selectedOption = await Application.Current.MainPage.ShowCompatiblePopup(options, 200, options.Count() * 48, LayoutOptions.End, LayoutOptions.Center);
             // A negative index means no option was picked, and the value is left unchanged.
             if (selectedOption < 0)
             {
