@@ -394,7 +394,7 @@ namespace MELLERIX.Services
 
                     // Above 60°F the feels-like value is the heat index, otherwise the wind chill;
                     // either falls back to the air temperature when the service reports null.
-                    if (currentTemp.Value<int>().ToF() > 60)
+                    if (currentTemp.Value<int>().ToF() > Secrets.ShowWindChillWhenBelowF)
                     {
                         weather.HeatIndexOrWindChillLabel = "Heat Index";
                         weather.HeatIndexOrWindChillValue = weatherProperties["heatIndex"]?["value"].Type == Newtonsoft.Json.Linq.JTokenType.Null ?

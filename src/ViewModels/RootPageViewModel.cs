@@ -5,6 +5,7 @@ using Plugin.FirebasePushNotification;
 using Prism.Events;
 using Prism.Navigation;
 using Prism.Regions;
+using MELLERIX.Constants;
 using MELLERIX.Localization;
 using MELLERIX.Models;
 using MELLERIX.Services;
@@ -133,8 +134,8 @@ namespace MELLERIX.ViewModels
                 }
 
                 LoggerService.Log("Push Notification Opened", $"Openened post: {post.Title}");
-                // Tab index 1 is selected even when navigation failed.
-                _eventAggregator.GetEvent<SelectTabAtEvent>().Publish(1);
+                // The News tab is selected even when navigation failed.
+                _eventAggregator.GetEvent<SelectTabAtEvent>().Publish((int)Tabs.News);
             });
         }
 

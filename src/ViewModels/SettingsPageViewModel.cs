@@ -79,7 +79,7 @@ namespace MELLERIX.ViewModels
 			var options = optionsString.Substring(1, optionsString.Length - 2).Trim('{', '[', ']', '}').Split(',');
 			var temp = new Dictionary<string, int>
 			{
-				{ en_us.Default, 0 },
+				{ en_us.Default, _keepPostsDefault },
 			};
 
 			foreach (var option in options)
@@ -108,7 +108,7 @@ namespace MELLERIX.ViewModels
 		/// </summary>
 		private string GetDurationText(int days)
 		{
-			if (days == 0)
+			if (days == _keepPostsDefault)
 			{
 				return en_us.Default;
 			}

@@ -1,5 +1,6 @@
 using System;
 using Prism.Events;
+using MELLERIX.Constants;
 using MELLERIX.Models;
 using MELLERIX.Services;
 using MELLERIX.ViewModels;
@@ -38,17 +39,17 @@ namespace MELLERIX.Views
         {
             switch (index)
             {
-                case 0:
+                case (int)Tabs.Main:
                     this.HomeContent.IsVisible = true;
                     this.NewsContent.IsVisible = !this.HomeContent.IsVisible;
                     this.NwsContent.IsVisible = !this.HomeContent.IsVisible;
                     break;
-                case 1:
+                case (int)Tabs.News:
                     this.NewsContent.IsVisible = true;
                     this.HomeContent.IsVisible = !this.NewsContent.IsVisible;
                     this.NwsContent.IsVisible = !this.NewsContent.IsVisible;
                     break;
-                case 2:
+                case (int)Tabs.Nws:
                     this.NwsContent.IsVisible = true;
                     (this.BindingContext as RootPageViewModel).AlertsBadgeText = "";                    
                     this.NewsContent.IsVisible = !this.NwsContent.IsVisible;
