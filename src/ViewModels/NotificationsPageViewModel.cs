@@ -163,7 +163,7 @@ namespace MELLERIX.ViewModels
 		}
 
 		/// <summary>
-		/// The stored values are read first. PushNotifications is applied first; when true it
+		/// All stored values are read before any is applied. PushNotifications is applied first; when true it
 		/// switches the child toggles on before their own stored values are applied, so a stored
 		/// false then unsubscribes again. A child's topic is subscribed only while push is on. Every
 		/// preference defaults to true.
